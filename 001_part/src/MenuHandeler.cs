@@ -104,6 +104,9 @@ public class MenuHandeler : MonoBehaviour {
 		mRatePopup = (Transform) GameObject.Find ("RatePopup").GetComponent(typeof(Transform));
 		mRatePopup.gameObject.SetActive(false);
 		
+		mLoginPopup = (Transform) GameObject.Find ("LoginPopup").GetComponent(typeof(Transform));
+		mLoginPopup.gameObject.SetActive(false);
+		
 		mLoadingPopup = (Transform) GameObject.Find ("loadingScreen").GetComponent(typeof(Transform));
 		mLoadingPopup.gameObject.SetActive(false);
 		
@@ -598,6 +601,13 @@ public class MenuHandeler : MonoBehaviour {
 	
 	public virtual void openLoginPopup(bool b)
 	{
+		mLoginPopup.gameObject.SetActive(b);
+		if (b) 
+		{
+			mPrevState = mState;
+			mState	   = LOGIN_POPUP;
+		}
+		else mState = mPrevState;
 	}
 	
 	// Login //
@@ -624,5 +634,12 @@ public class MenuHandeler : MonoBehaviour {
 	// Submit HS //
 	//============
 	public virtual void submitHS() {
+		if (!GPGS.IsLoggedIn()) openLoginPopup(true);
+		else
+		{
+			// Each difficulty's record level goes to that difficulty's leaderboard.
+			string[] leaderboards = new string[] {"leaderboard_easy", "leaderboard_normal", "leaderboard_hard"};
+			for (int i = 0; i < leaderboards.Length; i++) GPGS.AddLeaderboardScore(leaderboards[i], mPreferences.getLevelRecord(i));
+		}
 	}
 }

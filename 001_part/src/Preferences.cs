@@ -51,6 +51,8 @@ public partial class Preferences : MonoBehaviour {
         // Until the store reports initialized, this coroutine yields every frame, so mFullVersion
         // stays false meanwhile.
         mFullVersion = Store.HasPurchasedItem("fullgame");
+        AdManager adManager = (AdManager) GameObject.Find("AdManager").GetComponent(typeof(AdManager));
+        adManager.mFullVersion = mFullVersion;
     }
 
 	private  UnityScript.Lang.Array mLevels = new UnityScript.Lang.Array();

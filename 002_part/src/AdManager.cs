@@ -34,6 +34,7 @@ public class AdManager : MonoBehaviour {
 		adManager = this;
 		
 		MoPubAndroidManager.onInterstitialLoadedEvent += InterstitialLoaded;
+		MoPubAndroidManager.onAdLoadedEvent += SetBannerLoaded;
 
 		mCurrentViewedAds = PlayerPrefs.GetInt ("currentViewedAds");
 		mLastViewedTime = PlayerPrefs.GetInt ("lastViewedTime");
