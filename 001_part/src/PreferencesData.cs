@@ -72,10 +72,7 @@ public partial class Preferences {
 
 	// A level completed in the current game: the next one unlocks, and a better game becomes the record.
 	public virtual void setLevelCompleted(int difficulty, int level, int seconds) {
-		mSavedData[difficulty, level - 1, 0] = 1;
-		mSavedData[difficulty, level - 1, 1] = seconds;
-		PlayerPrefs.SetInt("completed_" + difficulty + "_" + (level - 1), 1);
-		PlayerPrefs.SetInt("time_" + difficulty + "_" + (level - 1), seconds);
+		saveLevel(difficulty, level - 1, 1, seconds);
 		int last = getLastLevel(difficulty);
 		int time = getTotalTime(difficulty);
 		if (last > mHighscores[difficulty, 0] || (last == mHighscores[difficulty, 0] && time < mHighscores[difficulty, 1])) {
@@ -88,13 +85,15 @@ public partial class Preferences {
 
 	// The current game of that difficulty is over: its levels lock again and the lives are restored.
 	public virtual void endGame(int difficulty) {
-		for (int l = 0; l < getLevelAmount(); l++) {
-			mSavedData[difficulty, l, 0] = 0;
-			mSavedData[difficulty, l, 1] = 0;
-			PlayerPrefs.SetInt("completed_" + difficulty + "_" + l, 0);
-			PlayerPrefs.SetInt("time_" + difficulty + "_" + l, 0);
-		}
+		for (int l = 0; l < getLevelAmount(); l++) saveLevel(difficulty, l, 0, 0);
 		setLife(difficulty, DEFAULT_LIFE);
+	}
+
+	private void saveLevel(int difficulty, int l, int completed, int seconds) {
+		mSavedData[difficulty, l, 0] = completed;
+		mSavedData[difficulty, l, 1] = seconds;
+		PlayerPrefs.SetInt("completed_" + difficulty + "_" + l, completed);
+		PlayerPrefs.SetInt("time_" + difficulty + "_" + l, seconds);
 	}
 
 	public virtual int getLife(int difficulty) { return mLife[difficulty]; }
