@@ -109,6 +109,12 @@ public class GameTests
         Run("wait 2");
         Assert.False(Ball().isFireball());
         Assert.Equal("ball", Get<Renderer>("Ball").material.name);
+
+        // Level 3: an exploding brick in the area; what its chain broke is not broken again.
+        Level(3, "tap Player");
+        Ball().setFireball(true);
+        Run("hit brick_8");
+        Assert.Equal(9, Engine.output.FindAll(l => l == "sound: breakSound").Count);
     }
 
     [Fact]

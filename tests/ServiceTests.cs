@@ -48,7 +48,8 @@ public class ServiceTests
         Start("show");
         Assert.True(Printed("java: com.flurry.android.FlurryAgent.onPageView()"));
         Engine.output.Clear();
-        Run("pause on", "pause off");
+        // The resume sent at launch starts no second session.
+        Run("pause off", "pause on", "pause off");
         Engine.SendAll("OnApplicationQuit");
         Assert.Equal(new[] {
             "java: com.flurry.android.FlurryAgent.logEvent(Session ended)",

@@ -138,7 +138,9 @@ public class Ball : MonoBehaviour
                     if (!(obj3 is Collider))
                         obj3 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(Collider));
                     Collider collider = (Collider)obj3;
-                    if ((collider != null))
+                    // A brick that an exploding brick's chain already destroyed stays listed
+                    // until the end of the frame; it is not hit again.
+                    if ((collider != null) && ((Brick)collider.gameObject.GetComponent(typeof(Brick))).isActive())
                         destroyBrick(collider.transform, true);
                 }
                 mGameHandeler.playSound(3);

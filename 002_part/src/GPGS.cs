@@ -178,7 +178,8 @@ public class MyGameServices : MonoBehaviour {
 	}
 	
 	public void signOut() {
-		(Social.Active as GooglePlayGames.PlayGamesPlatform).SignOut();
+		// Before any authenticate the platform is not active, and nobody is signed in.
+		(Social.Active as GooglePlayGames.PlayGamesPlatform)?.SignOut();
 	}
 	
 	public void onAuthenticate() {

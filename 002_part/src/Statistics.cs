@@ -6,6 +6,7 @@ public class Statistics : MonoBehaviour
 
 	private string mApplicationID;
 	private bool mIgnore;
+	private bool mSessionPaused;
 
 	/// <summary>
 	/// Off Android every hook does nothing, since FlurryAgent needs the Java runtime.
@@ -30,15 +31,17 @@ public class Statistics : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A pause (true) ends the analytics session and a resume starts a new one. Each end is paired
-	/// with a start.
+	/// A pause (true) ends the analytics session and the resume after it starts a new one. Each end
+	/// is paired with a start; the resume sent at launch, with no pause before it, starts nothing.
 	/// </summary>
 	private void OnApplicationPause(bool state){
 		if(!mIgnore){
 			if(state){
 				mFlurryAgent.logEvent("Session ended");
 				mFlurryAgent.onEndSession();
-			}else{
+				mSessionPaused = true;
+			}else if(mSessionPaused){
+				mSessionPaused = false;
 				mFlurryAgent.onStartSession (mApplicationID);
 				mFlurryAgent.logEvent("Session start");
 			}
