@@ -1,14 +1,13 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 using Random = UnityEngine.Random;
 
 [Serializable]
 public class Ball : MonoBehaviour
 {
-    private int FIREBALL_CD;
-    private float mSpeed;
+    private int FIREBALL_CD = 10;
+    private float mSpeed = 8f;
     private float mDefaultSpeed;
     public float mStickyBallOffset;
     public float mBallScoreOffset;
@@ -28,14 +27,7 @@ public class Ball : MonoBehaviour
     private bool mPaused;
     private long mFireballTimer;
 
-    public Ball()
-    {
-        FIREBALL_CD = 10;
-        mSpeed = 8f;
-
-    }
-
-    private new void Awake()
+    private void Awake()
     {
         mDefaultSpeed = mSpeed;
 
@@ -45,13 +37,13 @@ public class Ball : MonoBehaviour
         mPlayer = (Player)GameObject.Find("Player").GetComponent(typeof(Player));
     }
 
-    private new void Start()
+    private void Start()
     {
         mGameHandeler = (GameHandeler)GameObject.Find("GameHandeler").GetComponent(typeof(GameHandeler));
         mPreferences = (Preferences)GameObject.Find("Preferences").GetComponent(typeof(Preferences));
     }
 
-    private new void Update()
+    private void Update()
     {
         if (mPaused)
             return;
@@ -88,15 +80,10 @@ public class Ball : MonoBehaviour
                 z *= -1;
         }
         // Writes x and z separately so the existing y velocity is left untouched.
-        float n = x;
-        Vector3 p = GetComponent<Rigidbody>().velocity;
-        float s;
-        p.x = n;
-        GetComponent<Rigidbody>().velocity = p;
-        s = z;
-        Vector3 x2 = GetComponent<Rigidbody>().velocity;
-        x2.z = s;
-        GetComponent<Rigidbody>().velocity = x2;
+        Vector3 velocity = GetComponent<Rigidbody>().velocity;
+        velocity.x = x;
+        velocity.z = z;
+        GetComponent<Rigidbody>().velocity = velocity;
     }
 
     public void pause()
@@ -118,7 +105,7 @@ public class Ball : MonoBehaviour
         mPaused = false;
     }
 
-    public new void OnCollisionEnter(Collision collision)
+    public void OnCollisionEnter(Collision collision)
     {
         if (mPaused)
             return;
@@ -133,11 +120,7 @@ public class Ball : MonoBehaviour
                 Array collisions = mFireballObject.getCollisions();
                 for (int i = 0; i < collisions.length; i++)
                 {
-                    object obj3 = collisions[i];
-
-                    if (!(obj3 is Collider))
-                        obj3 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(Collider));
-                    Collider collider = (Collider)obj3;
+                    Collider collider = (Collider)collisions[i];
                     // A brick that an exploding brick's chain already destroyed stays listed
                     // until the end of the frame; it is not hit again.
                     if ((collider != null) && ((Brick)collider.gameObject.GetComponent(typeof(Brick))).isActive())
@@ -171,16 +154,12 @@ public class Ball : MonoBehaviour
                 Array collisions = brick.getCollisions();
                 for (int i = 0; i < collisions.length; i++)
                 {
-                    object obj3 = collisions[i];
-
-                    if (!(obj3 is Collider))
-                        obj3 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(Collider));
-                    Collider collider = (Collider)obj3;
+                    Collider collider = (Collider)collisions[i];
                     if ((collider != null))
                     {
-                        Brick brick1 = (Brick)collider.gameObject.GetComponent(typeof(Brick));
+                        Brick neighbour = (Brick)collider.gameObject.GetComponent(typeof(Brick));
 
-                        if (brick1.isActive())
+                        if (neighbour.isActive())
                         {
                             if (brickTransform != collider.transform)
                                 destroyBrick(collider.transform, true);
@@ -209,10 +188,10 @@ public class Ball : MonoBehaviour
                     }
                     // Power-up ids are 1-based while mPowers is 0-based.
                     powerup--;
-                    var powerupsObject = (Transform)GameObject.Find("Powerups").GetComponent(typeof(Transform));
+                    var powerupsObject = GameObject.Find("Powerups").transform;
                     var size = brick.getSize();
                     Vector3 powerupPosition = new Vector3(brickTransform.position.x, brickTransform.position.y + size.y / 4, brickTransform.position.z);
-                    Transform powerupObject = (Transform)Instantiate(mPowers[powerup], powerupPosition, mPowers[powerup].transform.rotation);
+                    Transform powerupObject = Instantiate(mPowers[powerup], powerupPosition, mPowers[powerup].transform.rotation);
                     powerupObject.transform.parent = powerupsObject;
                 }
                 mGameHandeler.checkRemainingBricks();
@@ -233,13 +212,13 @@ public class Ball : MonoBehaviour
         // Angle measured in the x-z plane, 0 along +x and PI/2 straight up the field (+z).
         double rotation = Mathf.Atan2(GetComponent<Rigidbody>().velocity.z, GetComponent<Rigidbody>().velocity.x);
         if (rotation > 0 && rotation < cap)
-            rotation += (float)System.Math.PI / 4;
+            rotation += Mathf.PI / 4;
         else if (rotation < Mathf.PI && rotation > Mathf.PI - cap)
-            rotation -= (float)System.Math.PI / 4;
+            rotation -= Mathf.PI / 4;
         else if (rotation < 0 && rotation > -cap)
-            rotation -= (float)System.Math.PI / 4;
+            rotation -= Mathf.PI / 4;
         else if (rotation > -Mathf.PI && rotation < -Mathf.PI + cap)
-            rotation += (float)System.Math.PI / 4;
+            rotation += Mathf.PI / 4;
         // Passing true keeps the sign of z from the corrected angle instead of forcing it to match
         // the current direction.
         setVelocity(rotation, true);
@@ -249,11 +228,11 @@ public class Ball : MonoBehaviour
     {
         // Drift back toward the default of 0.2 units per second; addSpeed snaps to the default
         // within 0.2, so the speed never oscillates around it.
-        var ret = 0.2f * Time.deltaTime;
+        var step = 0.2f * Time.deltaTime;
         if (mSpeed > mDefaultSpeed)
-            addSpeed(-ret);
+            addSpeed(-step);
         else if (mSpeed < mDefaultSpeed)
-            addSpeed(ret);
+            addSpeed(step);
     }
 
     public void addSpeed(float s)
@@ -273,9 +252,9 @@ public class Ball : MonoBehaviour
     {
         setActive(true);
         // About 10 degrees; the launch goes straight up the field tilted randomly left or right.
-        var ret = 0.17453294f;
-        ret *= Random.Range(0, 2)!=0 ? -1 : 1;
-        setVelocity((Mathf.PI / 2) + ret, false);
+        var tilt = 0.17453294f;
+        tilt *= Random.Range(0, 2)!=0 ? -1 : 1;
+        setVelocity((Mathf.PI / 2) + tilt, false);
     }
 
     public void die()
@@ -325,15 +304,11 @@ public class Ball : MonoBehaviour
 
     public void followPlayer()
     {
-        var x = mPlayer.transform.position.x;
         Vector3 p = transform.position;
-        p.x = x;
-        transform.position = p;
+        p.x = mPlayer.transform.position.x;
         // Sits mStickyBallOffset behind the paddle in z while waiting for launch.
-        var z = mPlayer.transform.position.z - mStickyBallOffset;
-        Vector3 p2 = transform.position;
-        p2.z = z;
-        transform.position = p2;
+        p.z = mPlayer.transform.position.z - mStickyBallOffset;
+        transform.position = p;
     }
 
     public void setFireTrail(bool b)

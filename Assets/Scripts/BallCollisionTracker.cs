@@ -1,23 +1,17 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
 [Serializable]
 public class BallCollisionTracker : MonoBehaviour
 {
-    private Array mCollisions;
-
-    public BallCollisionTracker()
-    {
-        mCollisions = new Array();
-    }
+    private Array mCollisions = new Array();
 
     /// <summary>
     /// Tracks bricks currently overlapping this trigger; used for fireball and exploding-brick area
     /// hits.
     /// </summary>
-    public new void OnTriggerEnter(Collider collider)
+    public void OnTriggerEnter(Collider collider)
     {
         if (collider.tag == "Brick")
         {
@@ -25,7 +19,7 @@ public class BallCollisionTracker : MonoBehaviour
         }
     }
 
-    public new void OnTriggerExit(Collider collider)
+    public void OnTriggerExit(Collider collider)
     {
         if (collider.tag == "Brick")
         {
@@ -47,7 +41,7 @@ public class BallCollisionTracker : MonoBehaviour
         // in this pass.
         for (int i = 0; i < mCollisions.length; i++)
         {
-            if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(mCollisions[i], null)) 
+            if((Collider)mCollisions[i] == null)
             {
                 mCollisions.Remove(mCollisions[i]);
             }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
 [Serializable]
@@ -14,15 +13,10 @@ public class Brick : MonoBehaviour
     private Transform mMesh;
     private Transform mShadow;
     private BallCollisionTracker mCollisions;
-    private bool mActive;
+    private bool mActive = true;
     private bool mInvisible;
     private Material[] mMaterials;
     private Vector3 mSize;
-
-    public Brick()
-    {
-        mActive = true;
-    }
 
     public void initialize(int pType, int pColor, int pHealth, BallCollisionTracker pCollisions)
     {
@@ -92,7 +86,7 @@ public class Brick : MonoBehaviour
 
         // mHealth of zero would give a division by zero here; with health 4, one hit gives 0.75
         // and a light crack, three hits give 0.25 and a hard crack.
-        var aa = (float)mCurrentHealth / (float)mHealth;
+        var healthLeft = (float)mCurrentHealth / mHealth;
 
         //Change brick color from hp (dark)
         var change = 1;
@@ -100,7 +94,7 @@ public class Brick : MonoBehaviour
         if (mCurrentHealth == mHealth - 1)
             change = 2;
         //if the brick has less than half hp left, change to 3 (hard crack)
-        if (aa < 0.5f)
+        if (healthLeft < 0.5f)
             change = 3;
 
         // Runs even after destroyMe, since Destroy only takes effect at end of frame.
@@ -124,7 +118,7 @@ public class Brick : MonoBehaviour
         mActive = false;
         if (mType != 3)
         {
-            var breakClone = (Transform)Instantiate(mBreakParticle, new Vector3(transform.position.x, mBreakParticle.transform.position.y, transform.position.z), mBreakParticle.transform.rotation);
+            var breakClone = Instantiate(mBreakParticle, new Vector3(transform.position.x, mBreakParticle.transform.position.y, transform.position.z), mBreakParticle.transform.rotation);
             // Debris particles take the undamaged colour of the brick.
             breakClone.GetComponent<ParticleSystem>().GetComponent<Renderer>().material = mMaterials[0];
         }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Debug2 : MonoBehaviour
@@ -9,11 +8,7 @@ public class Debug2 : MonoBehaviour
     private int mFPSCounter;
     private long mFPSTimer;
 
-    public Debug2()
-    {
-    }
-
-    private new void Update()
+    private void Update()
     {
         mFPSCounter++;
         // mFPSTimer holds whole seconds, so each window runs from one integer second to the next
