@@ -74,19 +74,19 @@ public class MenuHandeler : MonoBehaviour {
 		}
 		
 		// Creates new preferences object:
-		mPreferences = (Preferences) Instantiate(mPreferencesPrefab, Vector3.zero, Quaternion.Euler(0.0f, 0.0f, 0.0f));
+		mPreferences = Instantiate(mPreferencesPrefab, Vector3.zero, Quaternion.Euler(0.0f, 0.0f, 0.0f));
 		mPreferences.name = "Preferences";
 		
 		// Initialize game objects:
 		mState = MAIN_MENU;
-		mDifficulty = -1;
+		mDifficulty = NONE;
 		mMainMenu  = GameObject.Find ("MainMenu");
 		mLevelMenu = GameObject.Find ("LevelMenu");
 		mLevelHolder = mLevelMenu.transform.Find ("holder"); 
 		mOptionsMenu  = (OptionsMenu) GameObject.Find ("OptionsMenu").GetComponent(typeof(OptionsMenu));
 		
 		// Sound
-		Transform soundObject = (Transform) GameObject.Find("Sound").GetComponent(typeof(Transform));
+		Transform soundObject = GameObject.Find("Sound").transform;
 		mMusicObject = soundObject.Find("Music");
 		mSFXObject 	 = soundObject.Find("SFX");
 		// This runs while the options menu is still active, because
@@ -98,19 +98,19 @@ public class MenuHandeler : MonoBehaviour {
 		mOptionsMenu.gameObject.SetActive(false);
 		
 		// Popups
-		mPurchasePopup = (Transform) GameObject.Find ("PurchasePopup").GetComponent(typeof(Transform));
+		mPurchasePopup = GameObject.Find ("PurchasePopup").transform;
 		mPurchasePopup.gameObject.SetActive(false);
 		
-		mRatePopup = (Transform) GameObject.Find ("RatePopup").GetComponent(typeof(Transform));
+		mRatePopup = GameObject.Find ("RatePopup").transform;
 		mRatePopup.gameObject.SetActive(false);
 		
-		mLoginPopup = (Transform) GameObject.Find ("LoginPopup").GetComponent(typeof(Transform));
+		mLoginPopup = GameObject.Find ("LoginPopup").transform;
 		mLoginPopup.gameObject.SetActive(false);
 		
-		mLoadingPopup = (Transform) GameObject.Find ("loadingScreen").GetComponent(typeof(Transform));
+		mLoadingPopup = GameObject.Find ("loadingScreen").transform;
 		mLoadingPopup.gameObject.SetActive(false);
 		
-		mInternetPopup = (Transform) GameObject.Find("InternetPopup").GetComponent(typeof(Transform));
+		mInternetPopup = GameObject.Find("InternetPopup").transform;
 		mInternetPopup.gameObject.SetActive(false);
 		
 		// Initia scroll level variables:
@@ -380,7 +380,7 @@ public class MenuHandeler : MonoBehaviour {
 		// Places levels:
 		for (int i = 1; i <= mPreferences.getLevelAmount(); i++)
 		{
-			level = (LevelObject) GameObject.Instantiate(mLevelPrefab, new Vector3(x, y, z), mLevelPrefab.transform.rotation);
+			level = GameObject.Instantiate(mLevelPrefab, new Vector3(x, y, z), mLevelPrefab.transform.rotation);
 			bounds = level.GetComponent<Collider>().bounds.size;
 			level.transform.parent = mLevelHolder;
 			
@@ -428,7 +428,7 @@ public class MenuHandeler : MonoBehaviour {
 				// Retrieves updated z offset: 
 				float z = v.z + mScrollLevelMenuOffset;
 				Vector3 d =  mLevelHolder.transform.position;
-				mLevelHolder.transform.position = d = new Vector3 (d.x, d.y, z);
+				mLevelHolder.transform.position = new Vector3 (d.x, d.y, z);
 			}
 		
 			// On touch up:
@@ -448,13 +448,13 @@ public class MenuHandeler : MonoBehaviour {
 					{
 						float z = mScrollLevelMinPosZ;
 						Vector3 d =  mLevelHolder.transform.position;
-						mLevelHolder.transform.position = d = new Vector3 (d.x, d.y, z);
+						mLevelHolder.transform.position = new Vector3 (d.x, d.y, z);
 					}
 					if (mLevelHolder.transform.position.z > mScrollLevelMaxPosZ)
 					{
 						float z = mScrollLevelMaxPosZ;
 						Vector3 d =  mLevelHolder.transform.position;
-						mLevelHolder.transform.position = d = new Vector3 (d.x, d.y, z);
+						mLevelHolder.transform.position = new Vector3 (d.x, d.y, z);
 					}
 				}
 			}
@@ -504,9 +504,8 @@ public class MenuHandeler : MonoBehaviour {
 		
 		// Sets properties:
 		timeData.text = mPreferences.getFormatedTime(mPreferences.getTotalTime(mDifficulty));
-		// Easy mode is topped up to at least 3 lives each time the level menu opens. The literal 0
-		// relies on EASY being 0.
-		if (mDifficulty == 0 && mPreferences.getLife(mDifficulty) < 3) mPreferences.setLife(0, 3); 
+		// Easy mode is topped up to at least 3 lives each time the level menu opens.
+		if (mDifficulty == EASY && mPreferences.getLife(mDifficulty) < 3) mPreferences.setLife(EASY, 3); 
 		lifeData.text = "" + mPreferences.getLife(mDifficulty);
 		
 		string diff=null;

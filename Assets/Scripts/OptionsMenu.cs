@@ -31,7 +31,7 @@ public class OptionsMenu : MonoBehaviour {
 	{
 		// GameObject.Find returns only active objects, so this requires the checkbox to be active
 		// when it is called.
-		Transform optionsMusic = (Transform) GameObject.Find("checkMusic").GetComponent(typeof(Transform));
+		Transform optionsMusic = GameObject.Find("checkMusic").transform;
 		
 		// The material shows the state, while the bool keeps the same value for the isToggled
 		// getters.
@@ -42,7 +42,7 @@ public class OptionsMenu : MonoBehaviour {
 	
 	public virtual void toggleSFX(bool b)
 	{
-		Transform optionsSFX = (Transform) GameObject.Find("checkSFX").GetComponent(typeof(Transform));
+		Transform optionsSFX = GameObject.Find("checkSFX").transform;
 		
 		if (b) optionsSFX.GetComponent<Renderer>().material = mCheckedMaterial;
 		else   optionsSFX.GetComponent<Renderer>().material = mUncheckedMaterial;
