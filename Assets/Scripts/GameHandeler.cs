@@ -35,7 +35,7 @@ public class GameHandeler : MonoBehaviour {
 		for (int i = 0; i < level.Length / 3; i++)
 		{
 			Vector3 position = new Vector3(start.x + (i % mBricksPerRow) * size.x * 1.1f, start.y, start.z - (i / mBricksPerRow) * size.z * 1.1f);
-			Brick brick = (Brick) Instantiate(mBrickPrefab, position, mBrickPrefab.transform.rotation);
+			Brick brick = Instantiate(mBrickPrefab, position, mBrickPrefab.transform.rotation);
 			brick.name = "brick_" + (i + 1);
 			BallCollisionTracker tracker = (BallCollisionTracker) brick.transform.Find("trigger").GetComponent(typeof(BallCollisionTracker));
 			brick.initialize(level[3 * i], level[3 * i + 1], level[3 * i + 2], tracker);
@@ -72,7 +72,7 @@ public class GameHandeler : MonoBehaviour {
 	// A new ball waits on the paddle.
 	public virtual void newBall()
 	{
-		Ball ball = (Ball) Instantiate(mBallPrefab, mPlayer.transform.position, mBallPrefab.transform.rotation);
+		Ball ball = Instantiate(mBallPrefab, mPlayer.transform.position, mBallPrefab.transform.rotation);
 		ball.name = "Ball";
 		mBalls.Add(ball);
 		addBallsActive(1);

@@ -74,7 +74,7 @@ public class MenuHandeler : MonoBehaviour {
 		}
 		
 		// Creates new preferences object:
-		mPreferences = Instantiate(mPreferencesPrefab, Vector3.zero, Quaternion.Euler(0.0f, 0.0f, 0.0f));
+		mPreferences = Instantiate(mPreferencesPrefab, Vector3.zero, Quaternion.identity);
 		mPreferences.name = "Preferences";
 		
 		// Initialize game objects:

@@ -20,9 +20,7 @@ namespace UnityEngine
     // Only carried from one transform to another: nothing here turns.
     public struct Quaternion
     {
-        public Vector3 eulerAngles;
         public static Quaternion identity { get { return new Quaternion(); } }
-        public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
     }
 
     public struct Color
