@@ -123,7 +123,7 @@ public class Ball : MonoBehaviour
                     Collider collider = (Collider)collisions[i];
                     // A brick that an exploding brick's chain already destroyed stays listed
                     // until the end of the frame; it is not hit again.
-                    if ((collider != null) && ((Brick)collider.gameObject.GetComponent(typeof(Brick))).isActive())
+                    if (collider != null && ((Brick)collider.gameObject.GetComponent(typeof(Brick))).isActive())
                         destroyBrick(collider.transform, true);
                 }
                 mGameHandeler.playSound(3);
@@ -155,7 +155,7 @@ public class Ball : MonoBehaviour
                 for (int i = 0; i < collisions.length; i++)
                 {
                     Collider collider = (Collider)collisions[i];
-                    if ((collider != null))
+                    if (collider != null)
                     {
                         Brick neighbour = (Brick)collider.gameObject.GetComponent(typeof(Brick));
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The second part of Preferences: the levels, the saved games, the records and the settings,
+// Preferences, its data: the levels, the saved games, the records and the settings,
 // kept in PlayerPrefs so that they last from one menu load to the next.
 public partial class Preferences {
 
